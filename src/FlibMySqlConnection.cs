@@ -1,0 +1,72 @@
+namespace weldeDor.FuncLib;
+
+[Serializable]
+public class FlibMySqlConnection
+{
+    public string MySqlServer { get; set; }
+    public string MySqlDatabase { get; set; }
+    public string MySqlUsername { get; set; }
+    public string MySqlPassword { get; set; }
+    public int MySqlPort { get; set; }
+    public int MySqlConnectionTimeout { get; set; }
+
+    /// <summary>
+    /// Holt die Connection-String aus der aktuellen Connection
+    /// </summary>
+    public string MySqlConnectionString
+    {
+        get
+        {
+            if (MySqlPort <= 0 || MySqlPort > 65535)
+            {
+                MySqlPort = 3306;
+            }
+
+            if (MySqlConnectionTimeout <= 0)
+            {
+                MySqlConnectionTimeout = 30;
+            }
+
+            if (HasDefaultSqlPort())
+            {
+                return $"Server={MySqlServer};Database={MySqlDatabase};Uid={MySqlUsername};Pwd={MySqlPassword};Connection Timeout={MySqlConnectionTimeout};";
+            }
+
+            return $"Server={MySqlServer};Port={MySqlPort};Database={MySqlDatabase};Uid={MySqlUsername};Pwd={MySqlPassword};Connection Timeout={MySqlConnectionTimeout};";
+        }
+    }
+
+    /// <summary>
+    /// Initialisiert ein neues MySqlConnection-Objekt
+    /// </summary>
+    /// <param name="mySqlServer">MySQL Server</param>
+    /// <param name="mySqlDatabase">MySQL-Datenbank</param>
+    /// <param name="mySqlUsername">MySQL Benutzername</param>
+    /// <param name="mySqlPlaintextPassword">MySQL Password</param>
+    /// <param name="mySqlPort">SQL Server Port, default is 3306</param>
+    /// <param name="mySqlConnectionTimeout">Connection timeout in seconds</param>
+    public FlibMySqlConnection(string mySqlServer, string mySqlDatabase, string mySqlUsername, string mySqlPlaintextPassword, int mySqlPort = 3306, int mySqlConnectionTimeout = 30)
+    {
+        MySqlServer = mySqlServer;
+        MySqlDatabase = mySqlDatabase;
+        MySqlUsername = mySqlUsername;
+        MySqlPassword = mySqlPlaintextPassword;
+        MySqlPort = mySqlPort;
+        MySqlConnectionTimeout = mySqlConnectionTimeout;
+    }
+
+    public override string ToString()
+    {
+        return MySqlConnectionString;
+    }
+
+    #region Internal
+
+    private bool HasDefaultSqlPort()
+    {
+        // Überprüfen, ob der Port vorhanden ist, wenn nicht, dann nicht mit in den Connection-String aufnehmen.
+        return MySqlPort == 3306;
+    }
+
+    #endregion
+}

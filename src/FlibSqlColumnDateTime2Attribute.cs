@@ -1,0 +1,44 @@
+using System.Data;
+
+namespace weldeDor.FuncLib;
+
+/// <summary>
+/// Describes a datetime2 column; no precision is recorded, so Precision and Scale stay 0.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property)]
+public class FlibSqlColumnDateTime2Attribute : FlibSqlColumnBaseAttribute
+{
+    public override string ColumnName { get; set; }
+    public override SqlDbType DataType { get; } = SqlDbType.DateTime2;
+    public override bool AllowNulls { get; }
+    public override bool SetPrimaryKey { get; }
+    public override string DefaultValueOrBinding { get; }
+    public override int Length { get; }
+    public override int Precision { get; }
+    public override int Scale { get; }
+    public override bool IsIdentity { get; } = false;
+    public override int IdentitySeed { get; }
+    public override int IdentityIncrement { get; }
+    public override bool IsNullableValueType { get; } = false;
+    public override object Value { get; set; }
+
+    /// <summary>
+    /// Either constructor may mark the column as part of the primary key.
+    /// </summary>
+    public FlibSqlColumnDateTime2Attribute(string columnName, bool allowNulls, bool setPrimaryKey = false,
+                                           string defaultValueOrBinding = null)
+    {
+        ColumnName = columnName;
+        AllowNulls = allowNulls;
+        SetPrimaryKey = setPrimaryKey;
+        DefaultValueOrBinding = defaultValueOrBinding;
+    }
+
+    public FlibSqlColumnDateTime2Attribute(bool allowNulls, bool setPrimaryKey = false,
+                                           string defaultValueOrBinding = null)
+    {
+        AllowNulls = allowNulls;
+        SetPrimaryKey = setPrimaryKey;
+        DefaultValueOrBinding = defaultValueOrBinding;
+    }
+}

@@ -1,0 +1,15 @@
+using DateTime = System.DateTime;
+using MySqlConnector;
+using Serilog;
+using Serilog.Events;
+using SQLFormatter;
+using System;
+using System.Data.Common;
+using System.Runtime.CompilerServices;
+using static weldeDor.FuncLib.Logger;
+using static weldeDor.FuncLib.FlibSqlColumnAttribute.FlibSqlColumnAttributes;
+using static weldeDor.FuncLib.UidmMacTables;
+
+namespace weldeDor.FuncLib
+{
+}

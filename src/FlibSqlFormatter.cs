@@ -1,4 +1,4 @@
-using FuncLib;
+using weldeDor.FuncLib;
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -236,8 +236,8 @@ namespace weldeDor.FuncLib
 
         private bool m_LineNumber;
         /// <summary>
-        /// This string field has no initializer and the constructor does not assign it, so it stays
-        /// null until the property is set or a configuration is loaded.
+        /// This string field has no initializer; the constructor sets it through
+        /// InitializeProperties.
         /// </summary>
         private string m_LowerUpperCaseKeywords;
         private bool m_MoveCommaLeft;
@@ -277,13 +277,12 @@ namespace weldeDor.FuncLib
         #endregion
         #region Constructor
         /// <summary>
-        /// The constructor leaves every field at its type default: false, 0, the enum member for 0,
-        /// or null for strings. It also pushes nothing to the engine, so the engine keeps its own
-        /// defaults until a property is assigned or LoadConfiguration runs.
+        /// The constructor sets every field to the defaults of InitializeProperties, which are the
+        /// engine's own starting values, so getters, SaveConfiguration and the engine agree.
         /// </summary>
         public FlibSqlFormatter()
         {
-            
+            InitializeProperties();
         } 
         #endregion
         #region Properties
@@ -382,8 +381,8 @@ namespace weldeDor.FuncLib
             set
             {
                 m_AlignmentPosition = value;
-                // This reads AlignmentPositionWidth as it is at this moment. If the width has not
-                // been set yet, 0 is sent here, and the width setter later resends both values.
+                // This reads AlignmentPositionWidth as it is at this moment, 65 until the width is
+                // set; the width setter resends both values.
                 m_SqlForm.setAlignmentPosition(value, AlignmentPositionWidth);
             }
         }
@@ -598,7 +597,7 @@ namespace weldeDor.FuncLib
             set
             {
                 m_IndentionTabs = value;
-                // This reads IndentionWidth as currently stored, which is 0 before it has been
+                // This reads IndentionWidth as currently stored, which is 8 before it has been
                 // assigned.
                 m_SqlForm.setIndention(IndentionWidth, value);
             }
@@ -730,7 +729,7 @@ namespace weldeDor.FuncLib
             set
             {
                 m_LineBreakAfterCloseSelectBracket = value;
-                m_SqlForm.setLineBreakBeforeCloseSelectBracket(value);
+                m_SqlForm.setLineBreakAfterCloseSelectBracket(value);
             }
         }
 
@@ -780,7 +779,7 @@ namespace weldeDor.FuncLib
             set
             {
                 m_LineBreakAfterOpenInsertBracket = value;
-                m_SqlForm.setLinebreakAfterCloseInsertBracket(value);
+                m_SqlForm.setLinebreakAfterOpenInsertBracket(value);
             }
         }
 
@@ -870,7 +869,7 @@ namespace weldeDor.FuncLib
             set
             {
                 m_LineBreakBeforeConcat = value;
-                m_SqlForm.setLinebreakAfterConcat(value);
+                m_SqlForm.setLinebreakBeforeConcat(value);
             }
         }
 
@@ -1005,8 +1004,7 @@ namespace weldeDor.FuncLib
         }
 
         /// <summary>
-        /// Before this is first assigned, the getter returns null, and SaveConfiguration then
-        /// throws on the call to ToString.
+        /// SaveConfiguration calls ToString on this, so it throws when the value is set to null.
         /// </summary>
         public string LowerUpperCaseKeywords
         {
@@ -1029,8 +1027,7 @@ namespace weldeDor.FuncLib
         }
 
         /// <summary>
-        /// This holds null until it is assigned, and SaveConfiguration calls ToString on it, so it
-        /// must be set before saving.
+        /// SaveConfiguration calls ToString on this, so it must not be set to null before saving.
         /// </summary>
         public string NoFormatEnd
         {
@@ -1043,8 +1040,7 @@ namespace weldeDor.FuncLib
         }
 
         /// <summary>
-        /// This holds null until it is assigned, and SaveConfiguration calls ToString on it, so it
-        /// must be set before saving.
+        /// SaveConfiguration calls ToString on this, so it must not be set to null before saving.
         /// </summary>
         public string NoFormatStart
         {
@@ -1118,7 +1114,7 @@ namespace weldeDor.FuncLib
 
         /// <summary>
         /// This is sent to the engine as a string, not a char, so a multi-character value is passed
-        /// through unchanged. It holds null until assigned, and saving calls ToString on it.
+        /// through unchanged. Saving calls ToString on it, so it must not be null.
         /// </summary>
         public string QuoteCharacter
         {
@@ -1342,8 +1338,7 @@ namespace weldeDor.FuncLib
         }
 
         /// <summary>
-        /// This holds null until it is assigned, and SaveConfiguration calls ToString on it, so it
-        /// must be set before saving.
+        /// SaveConfiguration calls ToString on this, so it must not be set to null before saving.
         /// </summary>
         public string VariableName
         {
@@ -1356,8 +1351,7 @@ namespace weldeDor.FuncLib
         }
 
         /// <summary>
-        /// This holds null until it is assigned, and SaveConfiguration calls ToString on it, so it
-        /// must be set before saving.
+        /// SaveConfiguration calls ToString on this, so it must not be set to null before saving.
         /// </summary>
         public string VariableTypes
         {
@@ -1371,8 +1365,8 @@ namespace weldeDor.FuncLib
         #endregion
         #region Methods
         /// <summary>
-        /// This writes the backing fields directly and bypasses the setters, so these values reach
-        /// only the getters and SaveConfiguration, not the engine.
+        /// This writes the backing fields directly and bypasses the setters. The engine starts from
+        /// the same values, so nothing needs to be sent to it here.
         /// </summary>
         private void InitializeProperties()
         {
@@ -1773,9 +1767,8 @@ namespace weldeDor.FuncLib
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", LineBreakJoin.ToString(), new string[] { "Name=LineBreakJoin" }, false, FlibEnums.FlibXmlModes.Append);
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", LineBreakKeyword.ToString(), new string[] { "Name=LineBreakKeyword" }, false, FlibEnums.FlibXmlModes.Append);
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", LineNumber.ToString(), new string[] { "Name=LineNumber" }, false, FlibEnums.FlibXmlModes.Append);
-            // The string properties hold null until they are set, and ToString on null throws
-            // NullReferenceException. A new instance therefore needs these properties assigned, or
-            // a configuration loaded, before it can save.
+            // The string properties start from InitializeProperties; one set to null makes ToString
+            // throw NullReferenceException here.
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", LowerUpperCaseKeywords.ToString(), new string[] { "Name=LowerUpperCaseKeywords" }, false, FlibEnums.FlibXmlModes.Append);
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", MoveCommaLeft.ToString(), new string[] { "Name=MoveCommaLeft" }, false, FlibEnums.FlibXmlModes.Append);
             FlibXml.XMLNodeAdd(ref _xmlDoc, "/SQLFormatter.Wrapper", "Setting", NoFormatEnd.ToString(), new string[] { "Name=NoFormatEnd" }, false, FlibEnums.FlibXmlModes.Append);

@@ -6,9 +6,8 @@ using SQLFormatter;
 using System;
 using System.Data.Common;
 using System.Runtime.CompilerServices;
-using static weldeDor.FuncLib.Logger;
+using static weldeDor.FuncLib.FlibLogging;
 using static weldeDor.FuncLib.FlibSqlColumnAttribute.FlibSqlColumnAttributes;
-using static weldeDor.FuncLib.UidmMacTables;
 
 namespace weldeDor.FuncLib
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using static weldeDor.FuncLib.Logger;
+using static weldeDor.FuncLib.FlibLogging;
 
 
 namespace weldeDor.FuncLib.FlibSqlColumnAttribute {
@@ -13,7 +13,7 @@ namespace weldeDor.FuncLib.FlibSqlColumnAttribute {
         public FlibSqlColumnAttributes() { 
         }
         public void AddColumnBigInt() {
-
+            SqlColumnBaseAttributes.Add(new FlibSqlColumnBigIntAttribute());
         }
     }
 }

@@ -21,6 +21,14 @@ internal static class TestSettings
     public static string Seq2Url => Get("SEQ2_URL", "http://localhost:5342");
     public static string Seq2EventsFile => Get("SEQ2_EVENTS_FILE", "/tmp/flib-seq/events2.clef");
 
+    public static FlibSqlConnection SqlServer(string password = null) =>
+        new FlibSqlConnection(Get("SQLSERVER_HOST", "localhost"), Get("SQLSERVER_DATABASE", "flibtest"), Get("SQLSERVER_USER", "sa"),
+                              password ?? Get("SQLSERVER_PASSWORD", "Flib-Test-1"), int.Parse(Get("SQLSERVER_PORT", "1433")));
+
+    public static FlibMySqlConnection MySql(string password = null) =>
+        new FlibMySqlConnection(Get("MYSQL_HOST", "localhost"), Get("MYSQL_DATABASE", "flibtest"), Get("MYSQL_USER", "flib"),
+                                password ?? Get("MYSQL_PASSWORD", "Flib-Test-1"), int.Parse(Get("MYSQL_PORT", "3306")));
+
     /// <summary>
     /// Reads a file that another writer may still hold open.
     /// </summary>

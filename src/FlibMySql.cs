@@ -407,13 +407,13 @@ public class FlibMySql
     {
         if (string.IsNullOrWhiteSpace(_sqlMessage))
         {
-            _sqlMessage = e.Errors.ToString();
+            _sqlMessage = string.Join("\r\n", e.Errors.Select(error => error.Message));
         }
         else
         {
             lock (_locker)
             {
-                _sqlMessage += $"\r\n{e.Errors}";
+                _sqlMessage += $"\r\n{string.Join("\r\n", e.Errors.Select(error => error.Message))}";
             }
         }
     }

@@ -164,7 +164,8 @@ internal sealed class TdsSession
         string procedure;
         if (nameLength == 0xFFFF)
         {
-            procedure = BinaryPrimitives.ReadUInt16LittleEndian(payload.AsSpan(position)) == 10 ? "sp_executesql" : "#" + BinaryPrimitives.ReadUInt16LittleEndian(payload.AsSpan(position));
+            ushort procedureId = BinaryPrimitives.ReadUInt16LittleEndian(payload.AsSpan(position));
+            procedure = procedureId == 10 ? "sp_executesql" : "procedure " + procedureId;
             position += 2;
         }
         else

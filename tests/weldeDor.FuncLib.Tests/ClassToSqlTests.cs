@@ -74,18 +74,27 @@ public class ClassToSqlTests
     [Fact]
     public void ScriptInsertSkipsIdentityAndRefusesNullInNotNullColumns()
     {
-        Article article = new Article { Id = 5, Hash = new byte[] { 0x0A, 0xFF }, Active = true, Created = new DateTime(2026, 3, 5, 15, 4, 5), Price = 12.5m, Ratio = 0.25, Notes = "It's", Title = "Pen", Uid = Guid.Empty };
-        string script = _classToSql.ScriptInsert(article);
+        Article article = new Article { Id = 5, Hash = new byte[] { 0x0A, 0xFF }, Active = true, Changed = DateTime.MinValue, Created = new DateTime(2026, 3, 5, 15, 4, 5),
+                                        Price = 12.5m, Ratio = 0.25, Notes = "It's", Code = "getdate()", Title = "Pen", Uid = Guid.Empty };
+        string[] lines = Lines(_classToSql.ScriptInsert(article));
 
-        Assert.Equal(new[] { "INSERT", "INTO      [Article]", "          (", "                 [Hash]," }, Lines(script)[..4]);
-        Assert.DoesNotContain("[Id]", script);
-        Assert.Contains("0x0AFF", script);
-        Assert.Contains("'20260305 15:04:05'", script);
-        Assert.Contains("12.5,", script);
-        Assert.Contains("0.25,", script);
-        Assert.Contains("N'It''s'", script);
-        Assert.Matches(@"(?s)\[Active\],.*VALUES.*0x0AFF,\s+1,", script);
-        Assert.Equal(script.Split("VALUES")[0].Split(',').Length, script.Split("VALUES")[1].Split(',').Length);
+        Assert.Equal(new[] { "INSERT", "INTO      [Article]", "          (" }, lines[..3]);
+        // Column names and their values, in the order of the statement; the identity column is left out.
+        string[] columns = lines.Skip(3).TakeWhile(line => line.Trim() != ")").Select(line => line.Trim().TrimEnd(',')).ToArray();
+        string[] values = lines.SkipWhile(line => !line.StartsWith("VALUES")).Skip(2).TakeWhile(line => line.Trim() != ")").Select(line => line.Trim().TrimEnd(',')).ToArray();
+        Dictionary<string, string> inserted = columns.Zip(values).ToDictionary(pair => pair.First, pair => pair.Second);
+        Assert.Equal(21, inserted.Count);
+        Assert.False(inserted.ContainsKey("[Id]"));
+        Assert.Equal("0x0AFF", inserted["[Hash]"]);
+        Assert.Equal("1", inserted["[Active]"]);
+        Assert.Equal("GETDATE()", inserted["[Code]"]);
+        Assert.Equal("null", inserted["[Released]"]);
+        Assert.Equal("'20260305 15:04:05'", inserted["[Created]"]);
+        Assert.Equal("null", inserted["[Changed]"]);
+        Assert.Equal("12.5", inserted["[Price]"]);
+        Assert.Equal("0.25", inserted["[Ratio]"]);
+        Assert.Equal("N'It''s'", inserted["[Notes]"]);
+        Assert.Equal("N'Pen'", inserted["[Name]"]);
 
         article.Title = null;
         Exception ex = Assert.Throws<Exception>(() => _classToSql.ScriptInsert(article));

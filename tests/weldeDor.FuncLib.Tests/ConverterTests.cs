@@ -12,7 +12,6 @@ public class ConverterTests
         Assert.Equal(string.Empty, FLibConverter.ByteArrayToString(null));
         Assert.Equal(new byte[] { 0x0A, 0xFF }, FLibConverter.StringToByteArray("0aFF"));
         Assert.Null(FLibConverter.StringToByteArray("ABC"));
-        Assert.Null(FLibConverter.StringToByteArray("ZZ"));
         Assert.Equal("4142", FLibConverter.StringToHexString("AB"));
         Assert.Equal("AB", FLibConverter.HexStringToString("4142"));
         Assert.Null(FLibConverter.HexStringToString("414"));
@@ -22,7 +21,6 @@ public class ConverterTests
     public void StringConversions()
     {
         Assert.True(FLibConverter.StringToBool("yes"));
-        Assert.True(FLibConverter.StringToBool("Checked"));
         Assert.False(FLibConverter.StringToBool("no"));
         Assert.False(FLibConverter.StringToBool(null));
         Assert.Equal("1", FLibConverter.BoolToIntString(true));

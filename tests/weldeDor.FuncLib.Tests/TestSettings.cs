@@ -17,9 +17,9 @@ internal static class TestSettings
     }
 
     public static string SeqUrl => Get("SEQ_URL", "http://localhost:5341");
-    public static string SeqEventsFile => Get("SEQ_EVENTS_FILE", "/tmp/flib-seq/events1.clef");
+    public static string SeqEventsFile => Get("SEQ_EVENTS_FILE", "/tmp/flib-test/seq/events1.clef");
     public static string Seq2Url => Get("SEQ2_URL", "http://localhost:5342");
-    public static string Seq2EventsFile => Get("SEQ2_EVENTS_FILE", "/tmp/flib-seq/events2.clef");
+    public static string Seq2EventsFile => Get("SEQ2_EVENTS_FILE", "/tmp/flib-test/seq/events2.clef");
 
     public static FlibSqlConnection SqlServer(string password = null) =>
         new FlibSqlConnection(Get("SQLSERVER_HOST", "localhost"), Get("SQLSERVER_DATABASE", "flibtest"), Get("SQLSERVER_USER", "sa"),

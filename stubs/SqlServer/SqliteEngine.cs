@@ -43,7 +43,8 @@ internal sealed class SqliteEngine : IDisposable
     public void Dispose() => _connection.Dispose();
 
     /// <summary>
-    /// Runs BEGIN, COMMIT or ROLLBACK; gives SQLite's error message, or null.
+    /// Runs a statement that gives no rows, such as BEGIN, COMMIT or ROLLBACK; gives SQLite's error
+    /// message, or null.
     /// </summary>
     public string ExecuteTransaction(string sql)
     {

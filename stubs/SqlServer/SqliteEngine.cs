@@ -117,8 +117,7 @@ internal sealed class SqliteEngine : IDisposable
     private static bool Fail(TokenWriter tokens, byte doneToken, long start, string message)
     {
         tokens.Rewind(start);
-        tokens.Error(50000, 16, message);
-        tokens.Done(doneToken, TokenWriter.DoneError, 0, 0);
+        tokens.Error(50000, 16, message, doneToken);
         return false;
     }
 

@@ -97,7 +97,6 @@ internal sealed class TdsSession
                     {
                         tokens.Rewind(0);
                         tokens.Error(50000, 16, ex.Message);
-                        tokens.Done(TokenWriter.DoneToken, TokenWriter.DoneError, 0, 0);
                     }
                     WriteMessage(TabularResult, tokens.ToArray());
                 }
@@ -128,7 +127,6 @@ internal sealed class TdsSession
         if (integratedSecurity || user != _settings.User || Encoding.Unicode.GetString(password) != _settings.Password)
         {
             tokens.Error(18456, 14, $"Login failed for user '{user}'.");
-            tokens.Done(TokenWriter.DoneToken, TokenWriter.DoneError, 0, 0);
             return false;
         }
 
@@ -137,7 +135,6 @@ internal sealed class TdsSession
         if (database.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || database.Contains(".."))
         {
             tokens.Error(4060, 11, $"Cannot open database \"{database}\" requested by the login. The login failed.");
-            tokens.Done(TokenWriter.DoneToken, TokenWriter.DoneError, 0, 0);
             return false;
         }
 
@@ -185,8 +182,7 @@ internal sealed class TdsSession
 
         if (!procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || parameters.Count == 0 || parameters[0].Value is not string statement)
         {
-            tokens.Error(2812, 16, $"Could not find stored procedure '{procedure}'.");
-            tokens.Done(TokenWriter.DoneProcToken, TokenWriter.DoneError, 0, 0);
+            tokens.Error(2812, 16, $"Could not find stored procedure '{procedure}'.", TokenWriter.DoneProcToken);
             return;
         }
 
@@ -205,7 +201,6 @@ internal sealed class TdsSession
         if (error != null)
         {
             tokens.Error(50000, 16, error);
-            tokens.Done(TokenWriter.DoneToken, TokenWriter.DoneError, 0, 0);
             return;
         }
 

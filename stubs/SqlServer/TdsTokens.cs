@@ -92,7 +92,10 @@ internal sealed class TokenWriter
         });
     }
 
-    public void Error(int number, byte severity, string message)
+    /// <summary>
+    /// Writes an ERROR token and the DONE token that ends the failed request.
+    /// </summary>
+    public void Error(int number, byte severity, string message, byte doneToken = DoneToken)
     {
         WithLength(0xAA, () =>
         {
@@ -105,6 +108,7 @@ internal sealed class TokenWriter
             BVarChar(string.Empty);
             _writer.Write(1); // line number
         });
+        Done(doneToken, DoneError, 0, 0);
     }
 
     public void Done(byte token, ushort status, ushort command, long rowCount)

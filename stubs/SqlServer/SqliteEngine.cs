@@ -1,3 +1,5 @@
+// STAND-IN: part of the SQL Server stand-in (see Program.cs). Runs the statements of a session on
+// its SQLite database file, in SQLite's form, and writes their results as TDS tokens.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -143,12 +145,7 @@ internal sealed class SqliteEngine : IDisposable
         switch (value)
         {
             case null: raw.sqlite3_bind_null(statement, index); break;
-            case long integer: raw.sqlite3_bind_int64(statement, index, integer); break;
-            case double or float or decimal: raw.sqlite3_bind_double(statement, index, Convert.ToDouble(value, invariant)); break;
-            case byte[] bytes: raw.sqlite3_bind_blob(statement, index, bytes); break;
             case DateTime dateTime: raw.sqlite3_bind_text(statement, index, dateTime.ToString("yyyy-MM-dd HH:mm:ss.fffffff", invariant)); break;
-            case DateTimeOffset offset: raw.sqlite3_bind_text(statement, index, offset.ToString("yyyy-MM-dd HH:mm:ss.fffffff zzz", invariant)); break;
-            case Guid guid: raw.sqlite3_bind_text(statement, index, guid.ToString().ToUpperInvariant()); break;
             default: raw.sqlite3_bind_text(statement, index, Convert.ToString(value, invariant)); break;
         }
     }

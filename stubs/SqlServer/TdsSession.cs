@@ -1,3 +1,5 @@
+// STAND-IN: part of the SQL Server stand-in (see Program.cs). One client connection: PRELOGIN with
+// TLS inside it, LOGIN7, then batches, sp_executesql calls and transaction requests in TDS packets.
 using System.Buffers.Binary;
 using System.Net.Security;
 using System.Net.Sockets;

@@ -1,3 +1,5 @@
+// STAND-IN: part of the SQL Server stand-in (see Program.cs). Writes the TDS token stream of an
+// answer and reads the values of RPC parameters.
 using System.Buffers.Binary;
 using System.Globalization;
 using System.Numerics;
@@ -287,7 +289,8 @@ internal sealed class TokenWriter
 }
 
 /// <summary>
-/// Reads one RPC parameter value (TYPE_INFO, then the value) as a .NET value for SQLite.
+/// Reads one RPC parameter value (TYPE_INFO, then the value) as a .NET value for SQLite. Only the
+/// types that the MSSqlServer sink's parameters are sent as: NVARCHAR (short and max) and DATETIME2.
 /// </summary>
 internal static class TdsValueReader
 {
@@ -296,57 +299,23 @@ internal static class TdsValueReader
         byte type = data[position++];
         switch (type)
         {
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24: // INTN, BITN, FLTN, MONEYN, DATETIMN, GUID
+            case 0x2A: // DATETIME2
             {
-                position++; // maximum length
-                byte length = data[position++];
-                ReadOnlySpan<byte> value = data.AsSpan(position, length);
-                position += length;
-                if (length == 0) return null;
-                return type switch
-                {
-                    0x26 => length switch { 1 => (long)value[0], 2 => BinaryPrimitives.ReadInt16LittleEndian(value), 4 => BinaryPrimitives.ReadInt32LittleEndian(value), _ => BinaryPrimitives.ReadInt64LittleEndian(value) },
-                    0x68 => value[0] != 0 ? 1L : 0L,
-                    0x6D => length == 4 ? BinaryPrimitives.ReadSingleLittleEndian(value) : BinaryPrimitives.ReadDoubleLittleEndian(value),
-                    0x6E => (length == 4 ? BinaryPrimitives.ReadInt32LittleEndian(value) : ((long)BinaryPrimitives.ReadInt32LittleEndian(value) << 32) | BinaryPrimitives.ReadUInt32LittleEndian(value[4..])) / 10000m,
-                    0x6F => length == 4
-                                ? new DateTime(1900, 1, 1).AddDays(BinaryPrimitives.ReadUInt16LittleEndian(value)).AddMinutes(BinaryPrimitives.ReadUInt16LittleEndian(value[2..]))
-                                : new DateTime(1900, 1, 1).AddDays(BinaryPrimitives.ReadInt32LittleEndian(value)).AddTicks((long)Math.Round(BinaryPrimitives.ReadUInt32LittleEndian(value[4..]) * (TimeSpan.TicksPerSecond / 300.0))),
-                    _ => new Guid(value)
-                };
-            }
-            case 0x6A: case 0x6C: // DECIMALN, NUMERICN
-            {
-                byte scale = data[position + 2];
-                byte length = data[position + 3];
-                position += 4;
-                if (length == 0) return null;
-                BigInteger unscaled = new BigInteger(data.AsSpan(position + 1, length - 1), isUnsigned: true);
-                decimal number = (decimal)unscaled / (decimal)Math.Pow(10, scale);
-                position += length;
-                return data[position - length] == 1 ? number : -number;
-            }
-            case 0x28: case 0x29: case 0x2A: case 0x2B: // DATE, TIME, DATETIME2, DATETIMEOFFSET
-            {
-                byte scale = type == 0x28 ? (byte)0 : data[position++];
+                byte scale = data[position++];
                 byte length = data[position++];
                 int start = position;
                 position += length;
                 if (length == 0) return null;
-                int timeLength = type == 0x28 ? 0 : scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
+                int timeLength = scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
                 long time = LittleEndian(data, start, timeLength) * (long)Math.Pow(10, 7 - scale);
-                if (type == 0x29) return new DateTime(time);
-                DateTime value = new DateTime(LittleEndian(data, start + timeLength, 3) * TimeSpan.TicksPerDay + time);
-                return type == 0x2B ? new DateTimeOffset(value.AddMinutes(BinaryPrimitives.ReadInt16LittleEndian(data.AsSpan(start + timeLength + 3))), TimeSpan.FromMinutes(BinaryPrimitives.ReadInt16LittleEndian(data.AsSpan(start + timeLength + 3)))) : value;
+                return new DateTime(LittleEndian(data, start + timeLength, 3) * TimeSpan.TicksPerDay + time);
             }
-            case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD: // NVARCHAR, NCHAR, VARCHAR, CHAR, VARBINARY, BINARY
+            case 0xE7: // NVARCHAR
             {
                 ushort maximumLength = BinaryPrimitives.ReadUInt16LittleEndian(data.AsSpan(position));
-                position += 2;
-                if (type is not (0xA5 or 0xAD)) position += 5; // collation
+                position += 2 + 5; // maximum length, collation
                 byte[] bytes = maximumLength == 0xFFFF ? ReadPlp(data, ref position) : ReadShortLength(data, ref position);
-                if (bytes == null || type is 0xA5 or 0xAD) return bytes;
-                return type is 0xE7 or 0xEF ? Encoding.Unicode.GetString(bytes) : Encoding.Latin1.GetString(bytes);
+                return bytes == null ? null : Encoding.Unicode.GetString(bytes);
             }
             default:
                 throw new NotSupportedException($"The stand-in does not take parameters of TDS type 0x{type:X2}.");

@@ -50,6 +50,7 @@ public class MySqlTests
 
         Exception warning = Assert.Throws<Exception>(() => _flibMySql.ExecuteCommand($"SET SESSION sql_mode = ''; INSERT INTO {table} (Name) VALUES ('too long')", _connection));
         Assert.Equal("Data truncated for column 'Name' at row 1", warning.Message);
+        Assert.Equal(warning.Message, _flibMySql.SqlMessage);
         Assert.Equal("too l", _flibMySql.GetSqlStringValue($"SELECT Name FROM {table} WHERE Id = 4", _connection));
     }
 

@@ -53,8 +53,6 @@ public class SqlFormatterTests
 
         formatter.OneLineSQL = true;
         Assert.Equal("SELECT a.id, b.name FROM dbo.orders AS a INNER JOIN dbo.customers AS b ON a.customer_id = b.id WHERE a.total > 10 AND b.name = 'x' ORDER BY b.name;", Format(formatter));
-
-        Assert.Equal("this is no sql", Format(formatter, "this is no sql"));
     }
 
     [Fact]

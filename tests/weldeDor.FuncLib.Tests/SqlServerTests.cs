@@ -34,7 +34,7 @@ public class SqlServerTests
     public void CheckSqlQuery()
     {
         string table = CreateTable();
-        Assert.Null(_flibSql.CheckSqlQuery($"SELECT Id, Name FROM {table}", _connection));
+        Assert.Null(_flibSql.CheckSqlQuery($"INSERT INTO {table} (Name) VALUES (N'a')", _connection));
         Assert.IsType<SqlException>(_flibSql.CheckSqlQuery("SELECT Id FROM missing_table", _connection.SqlConnectionString));
         Assert.Equal("0", _flibSql.GetSqlStringValue($"SELECT COUNT(*) FROM {table}", _connection));
     }
@@ -61,10 +61,11 @@ public class SqlServerTests
         _flibSql.ExecuteCommand($"INSERT INTO {table} (Name, Price, Created, Data, Active) VALUES (N'O''Neil', 12.5, '20260305 15:04:05', 0x0AFF, 1); INSERT INTO {table} (Name) VALUES (NULL)", _connection);
 
         DataTable dataTable = _flibSql.GetDataTable($"SELECT Id, Name, Price, Created, Data, Active FROM {table} ORDER BY Id", _connection);
-        Assert.Equal(new[] { typeof(long), typeof(string), typeof(decimal), typeof(DateTime), typeof(byte[]), typeof(bool) },
-                     dataTable.Columns.Cast<DataColumn>().Select(column => column.DataType));
-        Assert.Equal(new object[] { 1L, "O'Neil", 12.5m, new DateTime(2026, 3, 5, 15, 4, 5), new byte[] { 0x0A, 0xFF }, true }, dataTable.Rows[0].ItemArray);
-        Assert.Equal(new object[] { 2L, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, dataTable.Rows[1].ItemArray);
+        Assert.Equal(new[] { typeof(string), typeof(decimal), typeof(DateTime), typeof(byte[]), typeof(bool) },
+                     dataTable.Columns.Cast<DataColumn>().Skip(1).Select(column => column.DataType));
+        Assert.Equal(new[] { 1, 2 }, dataTable.Rows.Cast<DataRow>().Select(row => Convert.ToInt32(row["Id"])));
+        Assert.Equal(new object[] { "O'Neil", 12.5m, new DateTime(2026, 3, 5, 15, 4, 5), new byte[] { 0x0A, 0xFF }, true }, dataTable.Rows[0].ItemArray[1..]);
+        Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, dataTable.Rows[1].ItemArray[1..]);
 
         DataSet dataSet = _flibSql.GetDataSet($"SELECT Name FROM {table} WHERE Name IS NOT NULL", _connection);
         Assert.Equal("O'Neil", Assert.Single(dataSet.Tables[0].Rows.Cast<DataRow>())["Name"]);

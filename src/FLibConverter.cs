@@ -197,7 +197,7 @@ namespace weldeDor.FuncLib
             {
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < str.Length; i++)
-                    sb.Append(Convert.ToInt32(str[i]).ToString("x"));
+                    sb.Append(Convert.ToInt32(str[i]).ToString("x2"));
                 return sb.ToString();
             }
             catch

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using Serilog;
 
@@ -185,8 +186,8 @@ namespace weldeDor.FuncLib
                 str = str.TrimEnd(',', '\r', '\n');
                 str += "\r\n)";
 
-                //Remove all double spaces
-                str = str.Replace("  ", " ");
+                //Remove all double spaces outside quoted defaults and bracketed names
+                str = Regex.Replace(str, @"'[^']*'|\[[^\]]*\]|  ", match => match.Value == "  " ? " " : match.Value);
 
                 return str;
             }

@@ -18,7 +18,7 @@ public class FlibMySql
     #region SQL Utils
 
     /// <summary>
-    /// Escapes quotation marks ( ' ) of the string to convert it to a valid SQL string. Example: abc'de -> abc''de
+    /// Escapes backslashes ( \ ) and quotation marks ( ' ) of the string to convert it to a valid MySQL string. Example: abc\'de -> abc\\''de
     /// </summary>
     /// <param name="strValue"></param>
     /// <returns></returns>
@@ -29,7 +29,7 @@ public class FlibMySql
             strValue = string.Empty;
         }
 
-        return strValue.Replace("'", "''");
+        return strValue.Replace("\\", "\\\\").Replace("'", "''");
     }
 
 
@@ -225,6 +225,11 @@ public class FlibMySql
                         {
                             pSqlCommand.CommandTimeout = sqlCommandTimeout;
                             returnValue = pSqlCommand.ExecuteNonQuery();
+                            if (!string.IsNullOrEmpty(_sqlMessage))
+                            {
+                                throw new Exception(_sqlMessage);
+                            }
+
                             sqlTransaction.Commit();
                         }
                     }
@@ -237,11 +242,6 @@ public class FlibMySql
 
                         _flibProvider.Log.Here(methodHandle).Error(catchException, catchException.Message);
                         throw;
-                    }
-
-                    if (!string.IsNullOrEmpty(_sqlMessage))
-                    {
-                        throw new Exception(_sqlMessage);
                     }
                 }
                 catch (Exception ex)

@@ -29,10 +29,10 @@ public class FlibMySqlConnection
 
             if (HasDefaultSqlPort())
             {
-                return $"Server={MySqlServer};Database={MySqlDatabase};Uid={MySqlUsername};Pwd={MySqlPassword};Connection Timeout={MySqlConnectionTimeout};";
+                return $"Server={MySqlServer};Database={MySqlDatabase};Uid={FlibHelper.QuoteConnectionStringValue(MySqlUsername)};Pwd={FlibHelper.QuoteConnectionStringValue(MySqlPassword)};Connection Timeout={MySqlConnectionTimeout};";
             }
 
-            return $"Server={MySqlServer};Port={MySqlPort};Database={MySqlDatabase};Uid={MySqlUsername};Pwd={MySqlPassword};Connection Timeout={MySqlConnectionTimeout};";
+            return $"Server={MySqlServer};Port={MySqlPort};Database={MySqlDatabase};Uid={FlibHelper.QuoteConnectionStringValue(MySqlUsername)};Pwd={FlibHelper.QuoteConnectionStringValue(MySqlPassword)};Connection Timeout={MySqlConnectionTimeout};";
         }
     }
 

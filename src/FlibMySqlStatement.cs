@@ -269,7 +269,7 @@ public class FlibMySqlStatement
             return "'" + obj.ToString()?.Replace(",", ".") + "'";
         }
 
-        return "'" + FlibSql.EscapeQuotes(obj.ToString()) + "'";
+        return "'" + FlibMySql.EscapeQuotes(obj.ToString()) + "'";
     }
 
     private string RemoveGravis(string Value)

@@ -149,7 +149,7 @@ public class FlibSql
                 sqlConnection.InfoMessage -= SqlConnection_InfoMessage;
                 sqlConnection.InfoMessage += SqlConnection_InfoMessage;
                 // With this set, low-severity user errors arrive as info messages instead of
-                // exceptions, so they end up in _sqlMessage and are checked after commit.
+                // exceptions, so they end up in _sqlMessage and are checked before commit.
                 sqlConnection.FireInfoMessageEventOnUserErrors = true;
                 SqlTransaction sqlTransaction = sqlConnection.BeginTransaction();
                 try
@@ -158,6 +158,9 @@ public class FlibSql
                         new(sqlCmd, sqlConnection, sqlTransaction)
                         { CommandTimeout = sqlCommandTimeout };
                     recordsAffected = sqlCommand.ExecuteNonQuery();
+                    // Any collected server message is raised as an exception, so the transaction
+                    // is rolled back below instead of committed.
+                    if (!string.IsNullOrEmpty(_sqlMessage)) throw new Exception(_sqlMessage);
                     sqlTransaction.Commit();
                 }
                 catch (Exception ex)
@@ -168,10 +171,6 @@ public class FlibSql
                     _flibProvider.Log.Here(methodHandle).Error(ex, ex.Message);
                     throw;
                 }
-
-                // Any collected server message is raised as an exception even though the
-                // transaction has already committed.
-                if (!string.IsNullOrEmpty(_sqlMessage)) throw new Exception(_sqlMessage);
             }
             catch (Exception ex)
             {

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Runtime.CompilerServices;
 
 namespace weldeDor.FuncLib;
 
@@ -25,8 +26,9 @@ public class FlibSqlColumnBigIntAttribute : FlibSqlColumnBaseAttribute
 
     /// <summary>
     /// Note that a call with only a column name binds to the identity constructor below, not this
-    /// one.
+    /// one; a column name and one bool bind here, since OverloadResolutionPriority puts these two first.
     /// </summary>
+    [OverloadResolutionPriority(1)]
     public FlibSqlColumnBigIntAttribute(string columnName, bool allowNulls, bool setPrimaryKey = false,
                                         string defaultValueOrBinding = null)
     {
@@ -36,6 +38,7 @@ public class FlibSqlColumnBigIntAttribute : FlibSqlColumnBaseAttribute
         DefaultValueOrBinding = defaultValueOrBinding;
     }
 
+    [OverloadResolutionPriority(1)]
     public FlibSqlColumnBigIntAttribute(bool allowNulls, bool setPrimaryKey = false,
                                         string defaultValueOrBinding = null)
     {

@@ -49,12 +49,12 @@ namespace weldeDor.FuncLib
 				{
 					if(HasDefaultSqlPort())
 					{
-						// The password is placed in the string as given, so any output of this
-						// string contains it.
-						return $"Server={SqlServer};Database={SqlDatabase};User Id={SqlUsername};Password={SqlPassword};Connection Timeout={SqlConnectionTimeout};";
+						// The password is placed in the string, quoted where it holds a separator, so
+						// any output of this string contains it.
+						return $"Server={SqlServer};Database={SqlDatabase};User Id={FlibHelper.QuoteConnectionStringValue(SqlUsername)};Password={FlibHelper.QuoteConnectionStringValue(SqlPassword)};Connection Timeout={SqlConnectionTimeout};";
 					}
 
-					return $"Server={SqlServer},{SqlPort};Database={SqlDatabase};User Id={SqlUsername};Password={SqlPassword};Connection Timeout={SqlConnectionTimeout};";
+					return $"Server={SqlServer},{SqlPort};Database={SqlDatabase};User Id={FlibHelper.QuoteConnectionStringValue(SqlUsername)};Password={FlibHelper.QuoteConnectionStringValue(SqlPassword)};Connection Timeout={SqlConnectionTimeout};";
 				}	
 			}
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Runtime.CompilerServices;
 
 namespace weldeDor.FuncLib
 {
@@ -31,6 +32,7 @@ namespace weldeDor.FuncLib
 		/// This is a plain column that is not an identity. IdentitySeed and IdentityIncrement stay
 		/// 0.
 		/// </summary>
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnIntAttribute(
 			string columnName, 
 			bool allowNulls, 
@@ -44,6 +46,7 @@ namespace weldeDor.FuncLib
 			DefaultValueOrBinding = defaultValueOrBinding;
 		}
 
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnIntAttribute(
 			bool allowNulls, 
 			bool setPrimaryKey = false, 
@@ -115,6 +118,7 @@ namespace weldeDor.FuncLib
 		/// <summary>
 		/// This is a plain column that is not an identity. The seed and increment stay 0.
 		/// </summary>
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnSmallIntAttribute(
 			string columnName, 
 			bool allowNulls, 
@@ -128,6 +132,7 @@ namespace weldeDor.FuncLib
 			DefaultValueOrBinding = defaultValueOrBinding;
 		}
 
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnSmallIntAttribute(
 			bool allowNulls, 
 			bool setPrimaryKey = false, 
@@ -200,6 +205,7 @@ namespace weldeDor.FuncLib
 		/// <summary>
 		/// This is a plain column that is not an identity. The seed and increment stay 0.
 		/// </summary>
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnTinyIntAttribute(
 			string columnName, 
 			bool allowNulls, 
@@ -213,6 +219,7 @@ namespace weldeDor.FuncLib
 			DefaultValueOrBinding = defaultValueOrBinding;
 		}
 
+		[OverloadResolutionPriority(1)]
 		public FlibSqlColumnTinyIntAttribute(
 			bool allowNulls, 
 			bool setPrimaryKey = false, 

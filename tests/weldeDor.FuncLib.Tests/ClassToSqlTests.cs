@@ -24,9 +24,9 @@ public class Article
     [FlibSqlColumnNVarChar(false, -1, false, "none")] public string Notes { get; set; }
     [FlibSqlColumnReal(true)] public float? Weight { get; set; }
     [FlibSqlColumnSmallDateTime(true)] public DateTime? Checked { get; set; }
-    [FlibSqlColumnSmallInt(allowNulls: true)] public short? Shelf { get; set; }
+    [FlibSqlColumnSmallInt(true)] public short? Shelf { get; set; }
     [FlibSqlColumnText(true, 16)] public string Memo { get; set; }
-    [FlibSqlColumnTinyInt(allowNulls: true)] public byte? Rating { get; set; }
+    [FlibSqlColumnTinyInt(true)] public byte? Rating { get; set; }
     [FlibSqlColumnUniqueIdentifier(false, false, "NEWID()")] public Guid Uid { get; set; }
     [FlibSqlColumnVarBinary(true, 8)] public byte[] Token { get; set; }
     [FlibSqlColumnVarChar("Name", false, 20)] public string Title { get; set; }
@@ -117,7 +117,7 @@ public class ClassToSqlTests
     public class NoColumns { public int Id { get; set; } }
     public class TwoKeys { [FlibSqlColumnInt("A", false, true)] public int A { get; set; } [FlibSqlColumnInt("B", false, true)] public int B { get; set; } }
     public class TwoIdentities { [FlibSqlColumnInt("A", isIdentity: true)] public int A { get; set; } [FlibSqlColumnBigInt("B", isIdentity: true)] public long B { get; set; } }
-    public class NotNullable { [FlibSqlColumnInt(allowNulls: true)] public int A { get; set; } }
+    public class NotNullable { [FlibSqlColumnBigInt("A", true)] public long A { get; set; } }
     public class NoLength { [FlibSqlColumnNVarChar(false, 0)] public string A { get; set; } }
 
     [Fact]

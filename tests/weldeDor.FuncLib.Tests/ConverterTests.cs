@@ -14,6 +14,7 @@ public class ConverterTests
         Assert.Null(FLibConverter.StringToByteArray("ABC"));
         Assert.Equal("4142", FLibConverter.StringToHexString("AB"));
         Assert.Equal("AB", FLibConverter.HexStringToString("4142"));
+        Assert.Equal("A\tB", FLibConverter.HexStringToString(FLibConverter.StringToHexString("A\tB")));
         Assert.Null(FLibConverter.HexStringToString("414"));
     }
 
@@ -48,7 +49,7 @@ public class ConverterTests
         DateTime date = new DateTime(2026, 3, 5, 15, 4, 5);
         Assert.Equal("O''Neil", FlibSql.EscapeQuotes("O'Neil"));
         Assert.Equal(string.Empty, FlibSql.EscapeQuotes("   "));
-        Assert.Equal("O''Neil", FlibMySql.EscapeQuotes("O'Neil"));
+        Assert.Equal("O\\\\''Neil", FlibMySql.EscapeQuotes("O\\'Neil"));
         Assert.Equal(string.Empty, FlibMySql.EscapeQuotes(null));
         Assert.Equal("20260305", FlibSql.DateTimeToSQLDate(date));
         Assert.Equal("20260305 15:04:05", FlibSql.DateTimeToSQLDateTime(date));

@@ -51,7 +51,7 @@ public class MySqlTests
         Exception warning = Assert.Throws<Exception>(() => _flibMySql.ExecuteCommand($"SET SESSION sql_mode = ''; INSERT INTO {table} (Name) VALUES ('too long')", _connection));
         Assert.Equal("Data truncated for column 'Name' at row 1", warning.Message);
         Assert.Equal(warning.Message, _flibMySql.SqlMessage);
-        Assert.Equal("too l", _flibMySql.GetSqlStringValue($"SELECT Name FROM {table} WHERE Id = 4", _connection));
+        Assert.Equal("2", _flibMySql.GetSqlStringValue($"SELECT COUNT(*) FROM {table}", _connection));
     }
 
     [Fact]
@@ -78,7 +78,7 @@ public class MySqlTests
     {
         string table = CreateTable();
         FlibMySqlStatement insert = new FlibMySqlStatement(FlibMySqlStatement.StatementTypes.Insert, table);
-        insert.AddColumn("Name", "O'Ne");
+        insert.AddColumn("Name", "O\\'Ne");
         insert.AddColumn("Price", 2.25m);
         insert.AddColumn("Created", new DateTime(2026, 3, 5, 15, 4, 5));
         insert.AddColumn("Active", true);
@@ -95,6 +95,6 @@ public class MySqlTests
         select.AddColumn("Created");
         select.AddColumn("Active");
         DataRow row = Assert.Single(_flibMySql.GetDataTable(select.Get(), _connection).Rows.Cast<DataRow>());
-        Assert.Equal(new object[] { "O'Ne", 3.5m, new DateTime(2026, 3, 5, 15, 4, 5), false }, row.ItemArray);
+        Assert.Equal(new object[] { "O\\'Ne", 3.5m, new DateTime(2026, 3, 5, 15, 4, 5), false }, row.ItemArray);
     }
 }

@@ -28,6 +28,7 @@ public class SqlServerTests
 
         Assert.False(_flibSql.IsValidSQLConnection(TestSettings.SqlServer("wrong").SqlConnectionString));
         Assert.Contains("Login failed for user", _flibSql.SqlMessage);
+        Assert.Equal("a;b", new SqlConnectionStringBuilder(TestSettings.SqlServer("a;b").SqlConnectionString).Password);
     }
 
     [Fact]
@@ -49,7 +50,7 @@ public class SqlServerTests
         Exception ex = Assert.Throws<Exception>(() => _flibSql.ExecuteCommand($"INSERT INTO {table} (Name) VALUES (N'c'); INSERT INTO missing_table VALUES (1)", _connection));
         Assert.Contains("missing_table", ex.Message);
         Assert.Contains("missing_table", _flibSql.SqlMessage);
-        Assert.Equal("3", _flibSql.GetSqlStringValue($"SELECT COUNT(*) FROM {table}", _connection));
+        Assert.Equal("2", _flibSql.GetSqlStringValue($"SELECT COUNT(*) FROM {table}", _connection));
 
         Assert.Throws<SqlException>(() => _flibSql.ExecuteCommand("INSERT INTO missing_table VALUES (1)", _connection, useTransaction: false));
     }

@@ -12,6 +12,7 @@ public class FlibProvider
     private string _component;
     private FlibEnums.Sinks[] _sinks;
     private FlibLogging _flibLogging;
+    private StreamWriter _selfLogWriter;
 
     #region Logging
     
@@ -48,8 +49,8 @@ public class FlibProvider
         
         if (!string.IsNullOrWhiteSpace(selfLogFile))
         {
-            var streamWriter = File.CreateText(selfLogFile);
-            SelfLog.Enable(TextWriter.Synchronized(streamWriter));
+            _selfLogWriter = File.CreateText(selfLogFile);
+            SelfLog.Enable(TextWriter.Synchronized(_selfLogWriter));
         }
         
         _flibLogging = new FlibLogging(component, sinks);
@@ -57,10 +58,15 @@ public class FlibProvider
     #endregion
     
     /// <summary>
-    /// Flushes and disposes the logger.
+    /// Flushes and disposes the logger and closes the self-log file.
     /// </summary>
     public void CloseAndFlushLogger()
     {
         Log.Dispose();
+        if (_selfLogWriter != null)
+        {
+            SelfLog.Disable();
+            _selfLogWriter.Dispose();
+        }
     }
 }

@@ -178,9 +178,10 @@ namespace weldeDor.FuncLib
 
                 // Every helper that has nothing to add returns null, which leaves runs of blanks
                 // before the trailing comma. This replace and the next one pull the comma back
-                // onto the last word, so "NOT NULL  ," becomes "NOT NULL,".
-                string str = sb.ToString().Replace("  ,", ",");
-                str = str.Replace(" ,", ",");
+                // onto the last word, so "NOT NULL  ," becomes "NOT NULL,"; quoted defaults and
+                // bracketed names are kept as they are.
+                string str = Regex.Replace(sb.ToString(), @"'[^']*'|\[[^\]]*\]|  ,", match => match.Value == "  ," ? "," : match.Value);
+                str = Regex.Replace(str, @"'[^']*'|\[[^\]]*\]| ,", match => match.Value == " ," ? "," : match.Value);
                 // This drops the comma and line break after the last column, so the closing
                 // parenthesis follows the final column with no trailing comma.
                 str = str.TrimEnd(',', '\r', '\n');

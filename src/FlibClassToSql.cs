@@ -180,15 +180,15 @@ namespace weldeDor.FuncLib
                 // before the trailing comma. This replace and the next one pull the comma back
                 // onto the last word, so "NOT NULL  ," becomes "NOT NULL,"; quoted defaults and
                 // bracketed names are kept as they are.
-                string str = Regex.Replace(sb.ToString(), @"'[^']*'|\[[^\]]*\]|  ,", match => match.Value == "  ," ? "," : match.Value);
-                str = Regex.Replace(str, @"'[^']*'|\[[^\]]*\]| ,", match => match.Value == " ," ? "," : match.Value);
+                string str = ReplaceOutsideQuotes(sb.ToString(), "  ,", ",");
+                str = ReplaceOutsideQuotes(str, " ,", ",");
                 // This drops the comma and line break after the last column, so the closing
                 // parenthesis follows the final column with no trailing comma.
                 str = str.TrimEnd(',', '\r', '\n');
                 str += "\r\n)";
 
                 //Remove all double spaces outside quoted defaults and bracketed names
-                str = Regex.Replace(str, @"'[^']*'|\[[^\]]*\]|  ", match => match.Value == "  " ? " " : match.Value);
+                str = ReplaceOutsideQuotes(str, "  ", " ");
 
                 return str;
             }
@@ -474,6 +474,15 @@ namespace weldeDor.FuncLib
                 !sqlColumnBaseAttribute.IsIdentity
                     ? null
                     : $"IDENTITY({sqlColumnBaseAttribute.IdentitySeed},{sqlColumnBaseAttribute.IdentityIncrement})";
+        }
+
+        /// <summary>
+        /// Replaces oldValue everywhere except inside quoted literals ('...') and bracketed names ([...]).
+        /// </summary>
+        private static string ReplaceOutsideQuotes(string str, string oldValue, string newValue)
+        {
+            return Regex.Replace(str, @"'[^']*'|\[[^\]]*\]|" + Regex.Escape(oldValue),
+                                 match => match.Value == oldValue ? newValue : match.Value);
         }
 
         private string Spaces(int n)

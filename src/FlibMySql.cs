@@ -405,15 +405,16 @@ public class FlibMySql
 
     private void SqlConnection_InfoMessage(object sender, MySqlInfoMessageEventArgs e)
     {
+        string message = string.Join("\r\n", e.Errors.Select(error => error.Message));
         if (string.IsNullOrWhiteSpace(_sqlMessage))
         {
-            _sqlMessage = string.Join("\r\n", e.Errors.Select(error => error.Message));
+            _sqlMessage = message;
         }
         else
         {
             lock (_locker)
             {
-                _sqlMessage += $"\r\n{string.Join("\r\n", e.Errors.Select(error => error.Message))}";
+                _sqlMessage += $"\r\n{message}";
             }
         }
     }

@@ -142,7 +142,7 @@ public class FlibMySql
     /// <param name="mySqlConnection">MySQL Server database connection</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>Query string result or null</returns>
-    public string GetSqlStringValue(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = 30)
+    public string GetSqlStringValue(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         return GetSqlStringValue(sqlQuery, mySqlConnection.MySqlConnectionString, sqlCommandTimeout);
     }
@@ -154,7 +154,7 @@ public class FlibMySql
     /// <param name="mySqlConnectionString">MySQL Server database connection string</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>Query string result or null</returns>
-    public string GetSqlStringValue(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = 30)
+    public string GetSqlStringValue(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         var methodHandle = MethodBase.GetCurrentMethod()!.MethodHandle;
         var returnValue = string.Empty;
@@ -191,7 +191,7 @@ public class FlibMySql
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <param name="useTransaction">Whether to use transaction handling</param>
     /// <returns>Number of affected rows or -1</returns>
-    public int ExecuteCommand(string sqlCmd, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = 30, bool useTransaction = true)
+    public int ExecuteCommand(string sqlCmd, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout, bool useTransaction = true)
     {
         return ExecuteCommand(sqlCmd, mySqlConnection.MySqlConnectionString, sqlCommandTimeout, useTransaction);
     }
@@ -204,7 +204,7 @@ public class FlibMySql
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <param name="useTransaction">Whether to use transaction handling</param>
     /// <returns>Number of affected rows or -1</returns>
-    public int ExecuteCommand(string sqlCmd, string mySqlConnectionString, int sqlCommandTimeout = 30, bool useTransaction = true)
+    public int ExecuteCommand(string sqlCmd, string mySqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout, bool useTransaction = true)
     {
         var methodHandle = MethodBase.GetCurrentMethod()!.MethodHandle;
         var returnValue = -1;
@@ -282,7 +282,7 @@ public class FlibMySql
     /// <param name="mySqlConnection">MySQL Server database connection</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>DataTable or null</returns>
-    public DataTable GetDataTable(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = 30)
+    public DataTable GetDataTable(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         return GetDataTable(sqlQuery, mySqlConnection.MySqlConnectionString, sqlCommandTimeout);
     }
@@ -294,7 +294,7 @@ public class FlibMySql
     /// <param name="mySqlConnectionString">MySQL Server database connection string</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>DataTable or null</returns>
-    public DataTable GetDataTable(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = 30)
+    public DataTable GetDataTable(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         var methodHandle = MethodBase.GetCurrentMethod()!.MethodHandle;
         var dataTable = new DataTable();
@@ -325,7 +325,7 @@ public class FlibMySql
     /// <param name="mySqlConnection">MySQL Server database connection</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>DataSet or null</returns>
-    public DataSet GetDataSet(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = 30)
+    public DataSet GetDataSet(string sqlQuery, FlibMySqlConnection mySqlConnection, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         return GetDataSet(sqlQuery, mySqlConnection.MySqlConnectionString, sqlCommandTimeout);
     }
@@ -337,7 +337,7 @@ public class FlibMySql
     /// <param name="mySqlConnectionString">MySQL Server database connection string</param>
     /// <param name="sqlCommandTimeout">Command timeout in seconds</param>
     /// <returns>DataSet or null</returns>
-    public DataSet GetDataSet(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = 30)
+    public DataSet GetDataSet(string sqlQuery, string mySqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibMySqlCommandTimeout)
     {
         var methodHandle = MethodBase.GetCurrentMethod()!.MethodHandle;
         var dataSet = new DataSet();

@@ -19,12 +19,12 @@ public class FlibMySqlConnection
         {
             if (MySqlPort <= 0 || MySqlPort > 65535)
             {
-                MySqlPort = 3306;
+                MySqlPort = FlibConstants.FlibMySqlConnectionDefaultSqlPort;
             }
 
             if (MySqlConnectionTimeout <= 0)
             {
-                MySqlConnectionTimeout = 30;
+                MySqlConnectionTimeout = FlibConstants.FlibMySqlConnectionTimeout;
             }
 
             if (HasDefaultSqlPort())
@@ -45,7 +45,7 @@ public class FlibMySqlConnection
     /// <param name="mySqlPlaintextPassword">MySQL Password</param>
     /// <param name="mySqlPort">SQL Server Port, default is 3306</param>
     /// <param name="mySqlConnectionTimeout">Connection timeout in seconds</param>
-    public FlibMySqlConnection(string mySqlServer, string mySqlDatabase, string mySqlUsername, string mySqlPlaintextPassword, int mySqlPort = 3306, int mySqlConnectionTimeout = 30)
+    public FlibMySqlConnection(string mySqlServer, string mySqlDatabase, string mySqlUsername, string mySqlPlaintextPassword, int mySqlPort = FlibConstants.FlibMySqlConnectionDefaultSqlPort, int mySqlConnectionTimeout = FlibConstants.FlibMySqlConnectionTimeout)
     {
         MySqlServer = mySqlServer;
         MySqlDatabase = mySqlDatabase;
@@ -65,7 +65,7 @@ public class FlibMySqlConnection
     private bool HasDefaultSqlPort()
     {
         // Überprüfen, ob der Port vorhanden ist, wenn nicht, dann nicht mit in den Connection-String aufnehmen.
-        return MySqlPort == 3306;
+        return MySqlPort == FlibConstants.FlibMySqlConnectionDefaultSqlPort;
     }
 
     #endregion

@@ -122,7 +122,7 @@ public class FlibSql
         }
     }
 
-    public int ExecuteCommand(string sqlCmd, FlibSqlConnection flibSqlConnection, int sqlCommandTimeout = 30, bool useTransaction = true)
+    public int ExecuteCommand(string sqlCmd, FlibSqlConnection flibSqlConnection, int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout, bool useTransaction = true)
     {
         return ExecuteCommand(sqlCmd, flibSqlConnection.SqlConnectionString, sqlCommandTimeout, useTransaction);
     }
@@ -130,7 +130,7 @@ public class FlibSql
     /// <summary>
     /// Returns the rows affected as reported by ExecuteNonQuery, or -1 if nothing was run.
     /// </summary>
-    public int ExecuteCommand(string sqlCmd, string sqlConnectionString, int sqlCommandTimeout = 30,
+    public int ExecuteCommand(string sqlCmd, string sqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout,
                               bool useTransaction = true)
     {
         RuntimeMethodHandle methodHandle = MethodBase.GetCurrentMethod().MethodHandle;
@@ -199,7 +199,7 @@ public class FlibSql
     }
 
     public DataSet GetDataSet(string sqlQuery, FlibSqlConnection flibSqlConnection,
-                              int sqlCommandTimeout = 30)
+                              int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         return GetDataSet(sqlQuery, flibSqlConnection.SqlConnectionString, sqlCommandTimeout);
     }
@@ -207,7 +207,7 @@ public class FlibSql
     /// <summary>
     /// Always returns a DataSet; it holds exactly the one table built by GetDataTable.
     /// </summary>
-    public DataSet GetDataSet(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = 30)
+    public DataSet GetDataSet(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         RuntimeMethodHandle methodHandle = MethodBase.GetCurrentMethod().MethodHandle;
         DataSet dataSet = new DataSet();
@@ -231,12 +231,12 @@ public class FlibSql
     }
 
     public DataTable GetDataTable(string sqlQuery, FlibSqlConnection flibSqlConnection,
-                                  int sqlCommandTimeout = 30)
+                                  int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         return GetDataTable(sqlQuery, flibSqlConnection.SqlConnectionString, sqlCommandTimeout);
     }
 
-    public DataTable GetDataTable(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = 30)
+    public DataTable GetDataTable(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         RuntimeMethodHandle methodHandle = MethodBase.GetCurrentMethod().MethodHandle;
         DataTable dataTable = new DataTable();
@@ -268,7 +268,7 @@ public class FlibSql
     /// before returning.
     /// </summary>
     public IEnumerable<dynamic> GetDynamicEnumerable(string sqlQuery, string sqlConnectionString,
-                                                     int sqlCommandTimeout = 30)
+                                                     int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         RuntimeMethodHandle methodHandle = MethodBase.GetCurrentMethod().MethodHandle;
 
@@ -308,7 +308,7 @@ public class FlibSql
     }
 
     public string GetSqlStringValue(string sqlQuery, FlibSqlConnection flibSqlConnection,
-                                    int sqlCommandTimeout = 30)
+                                    int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         return GetSqlStringValue(sqlQuery, flibSqlConnection.SqlConnectionString, sqlCommandTimeout);
     }
@@ -316,7 +316,7 @@ public class FlibSql
     /// <summary>
     /// A query with no rows gives an empty string, while a database NULL gives the text of DBNull.
     /// </summary>
-    public string GetSqlStringValue(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = 30)
+    public string GetSqlStringValue(string sqlQuery, string sqlConnectionString, int sqlCommandTimeout = FlibConstants.FlibSqlCommandTimeout)
     {
         RuntimeMethodHandle methodHandle = MethodBase.GetCurrentMethod().MethodHandle;
         string sqlStringValue = string.Empty;

@@ -24,12 +24,12 @@ namespace weldeDor.FuncLib
 				// becomes 1433.
 				if(SqlPort <= 0 || SqlPort > 65535)
 				{
-					SqlPort = 1433; // Use default Sql port number if the SqlPort that was passed in is not valid
+					SqlPort = FlibConstants.FlibSqlConnectionDefaultSqlPort; // Use default Sql port number if the SqlPort that was passed in is not valid
 				}
 				
 				if (!(SqlConnectionTimeout > 0))
 				{
-					SqlConnectionTimeout = 30; // If SqlConnectionTimeout is not positive due to it not being set, defaults to 30
+					SqlConnectionTimeout = FlibConstants.FlibSqlConnectionTimeout; // If SqlConnectionTimeout is not positive due to it not being set, defaults to 30
 				}
 
 				// A null or empty user name selects Windows authentication, and SqlPassword is
@@ -59,7 +59,7 @@ namespace weldeDor.FuncLib
 			}
 		}
 
-		public FlibSqlConnection(string sqlServer, string sqlDatabase, string sqlUsername = null, string sqlPlaintextPassword = null, int sqlPort = 1433, int sqlConnectionTimeout = 30)
+		public FlibSqlConnection(string sqlServer, string sqlDatabase, string sqlUsername = null, string sqlPlaintextPassword = null, int sqlPort = FlibConstants.FlibSqlConnectionDefaultSqlPort, int sqlConnectionTimeout = FlibConstants.FlibSqlConnectionTimeout)
 		{
 			SqlServer = sqlServer;
 			SqlDatabase = sqlDatabase;
@@ -79,7 +79,7 @@ namespace weldeDor.FuncLib
 
 		private bool HasDefaultSqlPort()
 		{
-			return SqlPort == 1433;
+			return SqlPort == FlibConstants.FlibSqlConnectionDefaultSqlPort;
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace weldeDor.FuncLib;
 [Description("A Serilog sink that writes events to the Seq structured log server.")]
 public class FlibSinkSeq : INotifyPropertyChanged{
     public event PropertyChangedEventHandler? PropertyChanged;
-    private string _serverUrl = "http://localhost:5341";
+    private string _serverUrl = FlibConstants.FlibSinkSeqServerUrl;
 
     /// <summary>
     /// Gets or sets the server URL.
@@ -60,7 +60,7 @@ public class FlibSinkSeq : INotifyPropertyChanged{
         }
     }
 
-    private int _batchPostingLimit = 1000;
+    private int _batchPostingLimit = FlibConstants.FlibSinkSeqBatchPostingLimit;
 
     /// <summary>
     /// Gets or sets the batch posting limit.

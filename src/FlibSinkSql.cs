@@ -10,7 +10,7 @@ namespace weldeDor.FuncLib;
 [Description("A Serilog sink that writes events to Microsoft SQL Server.")]
 public class FlibSinkSql : INotifyPropertyChanged{
     public event PropertyChangedEventHandler? PropertyChanged;
-    private string _connectionString = "Server=localhost;Database=Serilog;Integrated Security=SSPI;";
+    private string _connectionString = FlibConstants.FlibSinkSqlConnectionString;
 
     /// <summary>
     /// Gets or sets the connection string.
@@ -33,7 +33,7 @@ public class FlibSinkSql : INotifyPropertyChanged{
         }
     }
         
-    private string _tableName = "LogEvent";
+    private string _tableName = FlibConstants.FlibSinkSqlTableName;
 
     /// <summary>
     /// Gets or sets the table name.

@@ -221,10 +221,10 @@ public class FlibMySql
                     var sqlTransaction = sqlConnection.BeginTransaction();
                     try
                     {
-                        using (var pSqlCommand = new MySqlCommand(sqlCmd, sqlConnection, sqlTransaction))
+                        using (var sqlCommand = new MySqlCommand(sqlCmd, sqlConnection, sqlTransaction))
                         {
-                            pSqlCommand.CommandTimeout = sqlCommandTimeout;
-                            returnValue = pSqlCommand.ExecuteNonQuery();
+                            sqlCommand.CommandTimeout = sqlCommandTimeout;
+                            returnValue = sqlCommand.ExecuteNonQuery();
                             if (!string.IsNullOrEmpty(_sqlMessage))
                             {
                                 throw new Exception(_sqlMessage);
@@ -255,11 +255,11 @@ public class FlibMySql
         {
             try
             {
-                using (var pSqlConnection = new MySqlConnection(mySqlConnectionString))
+                using (var sqlConnection = new MySqlConnection(mySqlConnectionString))
                 {
-                    using (var sqlCommand = new MySqlCommand(sqlCmd, pSqlConnection))
+                    using (var sqlCommand = new MySqlCommand(sqlCmd, sqlConnection))
                     {
-                        pSqlConnection.Open();
+                        sqlConnection.Open();
                         sqlCommand.CommandTimeout = sqlCommandTimeout;
                         returnValue = sqlCommand.ExecuteNonQuery();
                     }

@@ -73,7 +73,7 @@ public class FlibSerialization
     /// (supports EasyClient Server communication with SrvBusinessObject.UseDataCompression defined)
     /// </summary>
     /// <param name="dataTable">any DataTable</param>
-    /// <param name="enableCompression">use GHZip compression</param>
+    /// <param name="enableCompression">use Deflate compression (FlibCompression)</param>
     /// <returns>bytes with or without compression</returns>
     public byte[] SerializeDataTable(DataTable dataTable, bool enableCompression)
     {

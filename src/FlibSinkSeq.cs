@@ -6,7 +6,7 @@ using Serilog.Events;
 namespace weldeDor.FuncLib;
 
 /// <summary>
-/// Configuration class for the <a href="https://serilog.net/">Serilog</a> LogSeq
+/// Configuration class for the <a href="https://serilog.net/">Serilog</a> Seq sink
 /// </summary>
 /// <seealso cref="System.ComponentModel.INotifyPropertyChanged" />
 [Description("A Serilog sink that writes events to the Seq structured log server.")]

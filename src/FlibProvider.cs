@@ -40,7 +40,7 @@ public class FlibProvider
     /// <param name="selfLogFile">Path and name where the internal logging messages of the logging framework are stored.</param>
     /// <param name="sinks">Select one or more sinks from the Sinks Enum.</param>
     /// <example>
-    /// FuncLibProvider.CloseAndFlushLogger();
+    /// _flibProvider.CloseAndFlushLogger();
     /// </example>
     public FlibProvider(string component, string selfLogFile = null, params FlibEnums.Sinks[] sinks)
     {
